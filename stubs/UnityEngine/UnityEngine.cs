@@ -119,11 +119,10 @@ namespace UnityEngine {
 	}
 
 	public static class Physics {
-		// The nearest box of an active object that the ray enters within maxDistance; a box that
-		// holds the origin is skipped.
+		// The nearest box of an active object that the ray (a unit direction) enters within
+		// maxDistance; a box that holds the origin is skipped.
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) {
 			hitInfo = new RaycastHit();
-			direction = direction * (1 / direction.magnitude);
 			bool found = false;
 			foreach (var box in Engine.objects.Where(o => o.active).SelectMany(o => o.components).OfType<BoxCollider>()) {
 				Vector3 min = box.transform.position - box.size * 0.5f, max = box.transform.position + box.size * 0.5f;
@@ -174,11 +173,11 @@ namespace UnityEngine {
 		public static Quaternion identity => new Quaternion();
 	}
 
-	// Scale and translation only; the rotation is not kept.
+	// The x and y scale only; the scripts neither move nor rotate the GUI.
 	public struct Matrix4x4 {
-		public float m00, m11, m03, m13;
+		public float m00, m11;
 		public static Matrix4x4 identity => new Matrix4x4 { m00 = 1, m11 = 1 };
-		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) => new Matrix4x4 { m00 = s.x, m11 = s.y, m03 = pos.x, m13 = pos.y };
+		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) => new Matrix4x4 { m00 = s.x, m11 = s.y };
 	}
 
 	public struct Rect {
@@ -239,10 +238,7 @@ namespace UnityEngine {
 		public static void DrawTexture(Rect position, Texture image) => Engine.drawn.Add($"Texture {position}");
 		public static bool Button(Rect position, string text, GUIStyle style) {
 			Engine.drawn.Add($"Button {position}");
-			if (!(Engine.click is Vector2 click) || !position.Contains(new Vector2((click.x - matrix.m03) / matrix.m00, (click.y - matrix.m13) / matrix.m11)))
-				return false;
-			Engine.click = null;
-			return true;
+			return Engine.click is Vector2 click && position.Contains(new Vector2(click.x / matrix.m00, click.y / matrix.m11));
 		}
 	}
 
