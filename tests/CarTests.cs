@@ -114,11 +114,6 @@ public class TrafficCarTests : SceneTest {
 		Run(0.5f);
 		Assert.Equal(-180, GameObject.Find("Car1Wheel2").transform.localEulerAngles.z, 2);
 	}
-
-	[Fact]
-	public void Target_colours_follow_declaration_order() {
-		Assert.Equal(new[] { 0, 1, 2 }, new[] { (int)TARGET_COLOUR.BLUE, (int)TARGET_COLOUR.GREEN, (int)TARGET_COLOUR.RED });
-	}
 }
 
 public class MenuTests : SceneTest {
@@ -164,5 +159,12 @@ public class MenuTests : SceneTest {
 		Assert.Equal(Vector3.zero, car.rigidbody.velocity);
 		Run(1.1f);
 		Assert.True(car.game_over);
+	}
+}
+
+public class TargetColourTests {
+	[Fact]
+	public void Target_colours_follow_declaration_order() {
+		Assert.Equal(new[] { 0, 1, 2 }, new[] { (int)TARGET_COLOUR.BLUE, (int)TARGET_COLOUR.GREEN, (int)TARGET_COLOUR.RED });
 	}
 }
