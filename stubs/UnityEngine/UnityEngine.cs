@@ -207,11 +207,11 @@ namespace UnityEngine {
 		public static bool GetKeyDown(KeyCode key) => key == Engine.key;
 	}
 
-	// Kept in memory for the run.
+	// Kept in memory for the run; a key read as the other type gives the default.
 	public static class PlayerPrefs {
 		static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
-		public static int GetInt(string key, int defaultValue) => prefs.TryGetValue(key, out var value) ? (int)value : defaultValue;
-		public static float GetFloat(string key, float defaultValue) => prefs.TryGetValue(key, out var value) ? (float)value : defaultValue;
+		public static int GetInt(string key, int defaultValue) => prefs.TryGetValue(key, out var value) && value is int i ? i : defaultValue;
+		public static float GetFloat(string key, float defaultValue) => prefs.TryGetValue(key, out var value) && value is float f ? f : defaultValue;
 		public static void SetInt(string key, int value) => prefs[key] = value;
 		public static void SetFloat(string key, float value) => prefs[key] = value;
 		public static void DeleteAll() => prefs.Clear();
