@@ -11,7 +11,7 @@ public class MainMenuSpawn : MonoBehaviour {
 	public virtual void Start ()
 	{
 		// The spawn interval is read once here; changing time later has no effect.
-		InvokeRepeating("sapwn_obj",1,time);
+		InvokeRepeating("spawn_obj",1,time);
 	}
 	
 	public virtual void Update ()
@@ -19,7 +19,7 @@ public class MainMenuSpawn : MonoBehaviour {
 
 	}
 	
-	public virtual void sapwn_obj()
+	public virtual void spawn_obj()
 	{
 		Debug.Log("Index in main menu : "+index);
 		// Cycles cars in order and wraps to 0 after the last; the first spawn is index 1, not 0.
