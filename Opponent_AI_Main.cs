@@ -54,37 +54,37 @@ public WheelCollider[] wheels_;
 	/// lies beyond 4.5.
 	/// </summary>
 	public virtual void  AI (){
-		RaycastHit hit;
-		RaycastHit hit1;
-		Physics.Raycast(new Vector3(transform.position.x , transform.position.y+1 , transform.position.z), Vector3.left, out hit1, 100);
-		Physics.Raycast(new Vector3(transform.position.x , transform.position.y+1 , transform.position.z), Vector3.right, out hit, 100);
-		bool a = false;
-		bool b = false;
-		if(hit.distance <= 4.5f)
-			a = false;			// Means There is another car on right lane
+		RaycastHit hit_right;
+		RaycastHit hit_left;
+		Physics.Raycast(new Vector3(transform.position.x , transform.position.y+1 , transform.position.z), Vector3.left, out hit_left, 100);
+		Physics.Raycast(new Vector3(transform.position.x , transform.position.y+1 , transform.position.z), Vector3.right, out hit_right, 100);
+		bool right_free = false;
+		bool left_free = false;
+		if(hit_right.distance <= 4.5f)
+			right_free = false;			// Means There is another car on right lane
 		else
-			a = true;
+			right_free = true;
 		
 			
-		if(hit1.distance <= 4.5f)
-			b = false;
+		if(hit_left.distance <= 4.5f)
+			left_free = false;
 		else
-			b = true;
+			left_free = true;
 		// Off-centre cars go back to 0; centre cars pick 3.5 or -3.5 at random when that side is
 		// free.
-		if(cur_x > 0.75f && b == true)
+		if(cur_x > 0.75f && left_free == true)
 		{
 				des_x = 0;
 		}
-		else if(cur_x < -0.75f && a == true)
+		else if(cur_x < -0.75f && right_free == true)
 		{
 				des_x = 0;						// 0 is center lane
 		}
 		else{
 				int i = Random.Range(0,2);
-		 		if(i > 0 && a == true)					// Here 0 is center , -3.5f is left and 3.5f is right
+		 		if(i > 0 && right_free == true)					// Here 0 is center , -3.5f is left and 3.5f is right
 					des_x = 3.5f;
-		 		else if(b == true)
+		 		else if(left_free == true)
 					des_x = -3.5f;
 		}
 	}
