@@ -156,14 +156,12 @@ public WheelCollider[] wheels_;
 		vec.y = _y;
 		gameObject.transform.localEulerAngles = vec;
 		
-		int x = 0;
 		vec = gameObject.transform.eulerAngles;
-		vec.x = x;
+		vec.x = 0;
 		gameObject.transform.eulerAngles = vec;
 		
-		int z = 0;
 		vec = gameObject.transform.eulerAngles;
-		vec.z = z;
+		vec.z = 0;
 		gameObject.transform.eulerAngles = vec;
 	}
 	
