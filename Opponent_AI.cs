@@ -25,7 +25,7 @@ public WheelCollider[] wheels_;
 	public virtual void  Awake (){
 		// Needs an object tagged "GameController" that carries GameControl, or Update fails when
 		// it reads gameOver.
-		game_control=(GameControl)GameObject.FindGameObjectWithTag("GameController").GetComponent("GameControl");
+		game_control=GameObject.FindGameObjectWithTag("GameController").GetComponent<GameControl>();
 	}
 	
 	public virtual void  Start (){

@@ -7,10 +7,8 @@ public class wheelspin : MonoBehaviour {
  
   public Transform wheelTransform;
   public WheelCollider wheelCollider;
-	public wheelspin(){
-	}
 	public virtual void  Start (){
-		wheelCollider = (WheelCollider) gameObject.GetComponent(typeof(WheelCollider));
+		wheelCollider = gameObject.GetComponent<WheelCollider>();
 	}
 
   	public virtual void  Update (){

@@ -63,9 +63,7 @@ namespace UnityEngine {
 			components.Add(component);
 			return component;
 		}
-		public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
-		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
-		public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type);
+		public T GetComponent<T>() where T : Component => components.OfType<T>().FirstOrDefault();
 
 		public void SendMessage(string methodName, object value = null) {
 			foreach (var component in components.ToList()) {
