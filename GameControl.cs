@@ -77,7 +77,7 @@ public class GameControl : MonoBehaviour {
 	public virtual void  OnGUI (){
 		AutoResize(Swidth,Sheight);
 		if(!pause_ && !gameOver){
-			GUI.Label(new Rect(Swidth-268,10,268,90), "" + PlayerPrefs.GetInt("Cash",0).ToString(),cash_);
+			GUI.Label(new Rect(Swidth-268,10,268,90), PlayerPrefs.GetInt("Cash",0).ToString(),cash_);
 			if(GUI.Button (new Rect (Swidth-72-10, 110, 72, 70), "",pause_btn)){
 				pause_ = true;
 				Time.timeScale = 0;
@@ -115,7 +115,7 @@ Time.timeScale = 1;
 	
 	public virtual void  LeaderBoard_PopUp (){
 		GUI.DrawTexture(new Rect(Swidth/2-lb_tex.width/2,Sheight/2-lb_tex.height/2,lb_tex.width,lb_tex.height),lb_tex);
-		GUI.Label(new Rect(Swidth/2-125, Sheight/2, 300, 100), "" + PlayerPrefs.GetFloat("HighScore", 0).ToString("F0") + " km",text_Style);
+		GUI.Label(new Rect(Swidth/2-125, Sheight/2, 300, 100), PlayerPrefs.GetFloat("HighScore", 0).ToString("F0") + " km",text_Style);
 		if (GUI.Button (new Rect(Swidth/2 - 159 - 40, Sheight/2 + 80, 159, 127), "",yes_btn)) { 
 			play_signin = false;
 		}
@@ -149,8 +149,8 @@ Time.timeScale = 1;
 		GUI.DrawTexture(new Rect(Swidth/2-gameover_bg.width/2,Sheight/2-gameover_bg.height/2,gameover_bg.width,gameover_bg.height),gameover_bg);
 		// Distance is the bike's z position divided by 200; z = 5000 shows as "25 km".
 		float score=bikes_[PlayerPrefs.GetInt("Bike_Num",0)].transform.position.z / 200;
-		GUI.Label(new Rect(Swidth/2, Sheight/2+100, 300, 100), "" + score.ToString("F0")+ " km",textStyle);
-	GUI.Label(new Rect(Swidth/2-20, Sheight/2+60, 300, 100), "" + PlayerPrefs.GetFloat("HighScore", 0).ToString("F0")+" km",textStyle);
+		GUI.Label(new Rect(Swidth/2, Sheight/2+100, 300, 100), score.ToString("F0")+ " km",textStyle);
+	GUI.Label(new Rect(Swidth/2-20, Sheight/2+60, 300, 100), PlayerPrefs.GetFloat("HighScore", 0).ToString("F0")+" km",textStyle);
 
 		if(GUI.Button (new Rect (Swidth/2-150, Sheight/2-140, 262, 96), "",menu_btn))
 			{
