@@ -80,23 +80,23 @@ public WheelCollider[] wheels_;
 	}
 	
 	/// <summary>
-	/// Casts left and right from one unit up; a hit within 4.5 marks that side as taken. With no
-	/// hit the distance is 0, so an empty side also reads as taken.
+	/// Casts left and right from one unit up; a hit within 4.5 marks that side as taken, and a side
+	/// with no hit is free.
 	/// </summary>
 	public virtual void  AI (){
 		RaycastHit hit_right;
 		RaycastHit hit_left;
-		Physics.Raycast(new Vector3(transform.position.x , transform.position.y+1 , transform.position.z), Vector3.left, out hit_left, 100);
-		Physics.Raycast(new Vector3(transform.position.x , transform.position.y+1 , transform.position.z), Vector3.right, out hit_right, 100);
+		bool left_hit = Physics.Raycast(new Vector3(transform.position.x , transform.position.y+1 , transform.position.z), Vector3.left, out hit_left, 100);
+		bool right_hit = Physics.Raycast(new Vector3(transform.position.x , transform.position.y+1 , transform.position.z), Vector3.right, out hit_right, 100);
 		bool right_free = false;
 		bool left_free = false;
-		if(hit_right.distance <= 4.5f)
+		if(right_hit && hit_right.distance <= 4.5f)
 			right_free = false;			// Means There is another car on right lane
 		else
 			right_free = true;
 		
 			
-		if(hit_left.distance <= 4.5f)
+		if(left_hit && hit_left.distance <= 4.5f)
 			left_free = false;
 		else
 			left_free = true;

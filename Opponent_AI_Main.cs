@@ -50,23 +50,22 @@ public WheelCollider[] wheels_;
 	}
 	
 	/// <summary>
-	/// Rays with no hit report distance 0 and count as taken, so a side is free only when something
-	/// lies beyond 4.5.
+	/// A side is taken only by a ray hit within 4.5; a side with no hit is free.
 	/// </summary>
 	public virtual void  AI (){
 		RaycastHit hit_right;
 		RaycastHit hit_left;
-		Physics.Raycast(new Vector3(transform.position.x , transform.position.y+1 , transform.position.z), Vector3.left, out hit_left, 100);
-		Physics.Raycast(new Vector3(transform.position.x , transform.position.y+1 , transform.position.z), Vector3.right, out hit_right, 100);
+		bool left_hit = Physics.Raycast(new Vector3(transform.position.x , transform.position.y+1 , transform.position.z), Vector3.left, out hit_left, 100);
+		bool right_hit = Physics.Raycast(new Vector3(transform.position.x , transform.position.y+1 , transform.position.z), Vector3.right, out hit_right, 100);
 		bool right_free = false;
 		bool left_free = false;
-		if(hit_right.distance <= 4.5f)
+		if(right_hit && hit_right.distance <= 4.5f)
 			right_free = false;			// Means There is another car on right lane
 		else
 			right_free = true;
 		
 			
-		if(hit_left.distance <= 4.5f)
+		if(left_hit && hit_left.distance <= 4.5f)
 			left_free = false;
 		else
 			left_free = true;

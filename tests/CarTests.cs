@@ -29,14 +29,15 @@ public class TrafficCarTests : SceneTest {
 	}
 
 	[Fact]
-	public void A_side_with_no_hit_or_a_near_hit_is_taken_and_a_car_with_both_sides_taken_keeps_its_lane() {
+	public void A_side_with_no_hit_is_free_a_near_hit_is_taken_and_a_car_with_both_sides_taken_keeps_its_lane() {
 		GameObject.Find("BarrierRight").active = false;
 		Block(-3, 80);
+		Block(3, 80);
 		Car(1).transform.localEulerAngles = new Vector3(0, -70, 0);
 		Run(3);
 		Assert.Equal(0, Car(1).transform.position.x);
 		Assert.Equal(-90, Heading(Car(1)), 1);
-		Assert.Equal(-3.5f, Car(0).transform.position.x, 3);
+		Assert.True(Car(0).transform.position.x > -2.5f);
 	}
 
 	[Fact]
